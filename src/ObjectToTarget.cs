@@ -1,0 +1,70 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Once triggered, moves the object toward the target over about 1/timeUntilAnim seconds and then
+/// keeps it wobbling around the target.
+/// </summary>
+public class ObjectToTarget : MonoBehaviour
+{
+    public GameObject target;
+    public float timeUntilTarget = 1f;
+    public float moveOnSpotRange = 0.3f;
+    public float moveOnSpotSpeed;
+    public bool active;
+
+    private float time;
+    private float xoffset;
+    private float yoffset;
+
+    private Transform originalTransform;
+    
+    void Start()
+    {
+        // This holds a reference to the object's own Transform, not a copy, so the lerp start is
+        // the object's current position each frame.
+        originalTransform = transform;
+        xoffset = UnityEngine.Random.Range(1f, 2f);
+        yoffset = UnityEngine.Random.Range(1f, 2f);
+    }
+
+    void Update()
+    {
+        if (active)
+        {
+            // The lerp factor is capped at 1; after that the object stays at the target apart from
+            // the wobble.
+            Vector3 newPos = Vector3.Lerp(originalTransform.transform.position, target.transform.position, time>1 ? 1 : time);
+            Quaternion newRot = Quaternion.Slerp(originalTransform.transform.rotation, target.transform.rotation, time > 1 ? 1 : time);
+
+            // The wobble uses time minus 1 and random rates between 1 and 2, so it is not zero at
+            // the start or on arrival.
+            transform.position = new Vector3(newPos.x + moveOnSpotRange*Mathf.Sin((time-1)*xoffset), newPos.y + moveOnSpotRange*Mathf.Sin((time - 1)*yoffset), newPos.z);
+            Quaternion newRot2 = Quaternion.AngleAxis(Mathf.Sin((time - 1) * xoffset*2)*2, transform.forward);
+            transform.rotation = newRot2 * newRot;
+
+            // timeUntilTarget multiplies the speed, so a value of 2 reaches the target in half a
+            // second.
+            time += Time.deltaTime* timeUntilTarget;
+        }
+    }
+
+    public void Trigger()
+    {
+        // A second trigger while moving is ignored.
+        if (active)
+            return;
+        
+        originalTransform = transform;
+        active = true;
+    }
+
+    public void Reset()
+    {
+        active = false;
+        // Since originalTransform is the object's own transform, this sets the pose to what it
+        // already is; only active and time actually change.
+        transform.SetPositionAndRotation(originalTransform.position, originalTransform.rotation);
+        time = 0;
+    }
+}
