@@ -205,6 +205,8 @@ public class MainControl : MonoBehaviour
                     grading.saturation.Override(0);
                 }
 
+                grading.contrast.Override(globalContrast);
+
                 // When hue steps on heartbeats this timed hue sweep is skipped, so the two do not
                 // overwrite each other.
                 if (currentSceneSettings.hueShiftJumpOnHeartBeat == 0)
@@ -227,12 +229,10 @@ public class MainControl : MonoBehaviour
                 {
                     dof.active = true;
 
-                    // 1 % (t / dofTime) is 0 when t/dofTime is below 1 except at 0, so inside this
-                    // branch the values stay at the Start settings; at t of exactly 0 the division
-                    // gives NaN.
-                    dof.focusDistance.Override(Mathf.Lerp(currentSceneSettings.dofFocusDistanceStart, currentSceneSettings.dofFocusDistanceEnd, 1 % (currentTime / (currentSceneSettings.dofTime))));
-                    dof.aperture.Override(Mathf.Lerp(currentSceneSettings.dofApertureStart, currentSceneSettings.dofApertureEnd, 1 % (currentTime / (currentSceneSettings.dofTime))));
-                    dof.focalLength.Override(Mathf.Lerp(currentSceneSettings.dofFocalLengthStart, currentSceneSettings.dofFocalLengthEnd, 1 % (currentTime / (currentSceneSettings.dofTime))));
+                    // The values move from the Start settings to the End settings over dofTime.
+                    dof.focusDistance.Override(Mathf.Lerp(currentSceneSettings.dofFocusDistanceStart, currentSceneSettings.dofFocusDistanceEnd, (currentTime / (currentSceneSettings.dofTime)) % 1));
+                    dof.aperture.Override(Mathf.Lerp(currentSceneSettings.dofApertureStart, currentSceneSettings.dofApertureEnd, (currentTime / (currentSceneSettings.dofTime)) % 1));
+                    dof.focalLength.Override(Mathf.Lerp(currentSceneSettings.dofFocalLengthStart, currentSceneSettings.dofFocalLengthEnd, (currentTime / (currentSceneSettings.dofTime)) % 1));
                 }
                 else
                 {
@@ -433,9 +433,8 @@ public class MainControl : MonoBehaviour
                 globalInterface.heartBeatReceived = false;
             }
 
-            // This second beat adds deltaTimeSide to the period count rather than to the time, so
-            // it is shifted by deltaTimeSide periods and not by half a period.
-            if ((int)((lastMusicTime / deltaTime) + deltaTimeSide) < (int)((currentFloat / deltaTime) + deltaTimeSide))
+            // The second beat falls half a heartbeat after each heartbeat.
+            if ((int)((lastMusicTime + deltaTimeSide) / deltaTime) < (int)((currentFloat + deltaTimeSide) / deltaTime))
             {
                 globalInterface.heartBeat2ndReceived = true;
             }

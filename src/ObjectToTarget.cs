@@ -17,13 +17,13 @@ public class ObjectToTarget : MonoBehaviour
     private float xoffset;
     private float yoffset;
 
-    private Transform originalTransform;
+    private Vector3 originalPosition;
+    private Quaternion originalRotation;
     
     void Start()
     {
-        // This holds a reference to the object's own Transform, not a copy, so the lerp start is
-        // the object's current position each frame.
-        originalTransform = transform;
+        originalPosition = transform.position;
+        originalRotation = transform.rotation;
         xoffset = UnityEngine.Random.Range(1f, 2f);
         yoffset = UnityEngine.Random.Range(1f, 2f);
     }
@@ -34,8 +34,8 @@ public class ObjectToTarget : MonoBehaviour
         {
             // The lerp factor is capped at 1; after that the object stays at the target apart from
             // the wobble.
-            Vector3 newPos = Vector3.Lerp(originalTransform.transform.position, target.transform.position, time>1 ? 1 : time);
-            Quaternion newRot = Quaternion.Slerp(originalTransform.transform.rotation, target.transform.rotation, time > 1 ? 1 : time);
+            Vector3 newPos = Vector3.Lerp(originalPosition, target.transform.position, time>1 ? 1 : time);
+            Quaternion newRot = Quaternion.Slerp(originalRotation, target.transform.rotation, time > 1 ? 1 : time);
 
             // The wobble uses time minus 1 and random rates between 1 and 2, so it is not zero at
             // the start or on arrival.
@@ -55,16 +55,17 @@ public class ObjectToTarget : MonoBehaviour
         if (active)
             return;
         
-        originalTransform = transform;
+        // The move starts from the pose the object has when triggered.
+        originalPosition = transform.position;
+        originalRotation = transform.rotation;
         active = true;
     }
 
     public void Reset()
     {
         active = false;
-        // Since originalTransform is the object's own transform, this sets the pose to what it
-        // already is; only active and time actually change.
-        transform.SetPositionAndRotation(originalTransform.position, originalTransform.rotation);
+        // Puts the object back where it was when triggered.
+        transform.SetPositionAndRotation(originalPosition, originalRotation);
         time = 0;
     }
 }

@@ -81,7 +81,7 @@ public class Tetris : MonoBehaviour
         endPositions = new Vector3[blockList.Length];
         endOrientations = new Quaternion[blockList.Length];
 
-        enemyDestPoints = new int[enemywaypoints.Length];
+        enemyDestPoints = new int[enemyPool.Length];
         for(int i = 0; i < enemyDestPoints.Length; i++)
         {
             enemyDestPoints[i] = 0;
@@ -248,9 +248,7 @@ public class Tetris : MonoBehaviour
 
         for (int i = 0; i < enemiesSpawened; i++)
         {
-            // enemyDestPoints is indexed per enemy but sized from enemywaypoints, so enemyPool
-            // must not be longer than enemywaypoints. All enemies share one path and keep heading
-            // for its last point.
+            // All enemies share one path and keep heading for its last point.
             Vector3 enemyDestVector = enemywaypoints[enemyDestPoints[i]].transform.position - enemyPool[i].transform.position;
             enemyDestVector.Normalize();
             enemyDestVector = enemyDestVector * Time.deltaTime * enemyMoveSpeed;
