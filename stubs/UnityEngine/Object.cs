@@ -10,6 +10,9 @@ namespace UnityEngine
     {
         public string name;
 
+        /// <summary>Every live component of type T in the scene, in the order they were added.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object => PlayerLoop.components.OfType<T>().ToArray();
+
         /// <summary>Destroys a GameObject with its children, or one component, calling OnDestroy on its scripts.</summary>
         public static void Destroy(Object obj)
         {
@@ -26,6 +29,7 @@ namespace UnityEngine
                 component.destroyed = true;
                 PlayerLoop.Call(component, "OnDestroy");
                 PlayerLoop.components.Remove(component);
+                component.gameObject.components.Remove(component);
             }
         }
     }
