@@ -170,8 +170,9 @@ public class Show
 
         // What the scripts only ever show starts hidden.
         GlobalInterface g = globalInterface;
-        foreach (GameObject hidden in new[] { g.introToilet1, g.introToilet2, g.introToilet3, g.introToilet4, g.introSplash, g.wonderwheel,
-            g.trampHairBlond, g.bootsy, g.fartParticle, g.millPukePart2, g.trampolinePuke, g.buildingPuke1, g.buildingPuke2, g.buildingPuke3, g.buildingPuke4 })
+        foreach (GameObject hidden in new[] { g.introToilet1, g.introToilet2, g.introToilet3, g.introToilet4, g.introSplash,
+            g.wonderwheel, g.trampHairBlond, g.bootsy, g.fartParticle, g.toiletLostTramp, g.toiletLostToilet, g.trampArseParticle,
+            g.millPukePart2, g.trampolinePuke, g.buildingPuke1, g.buildingPuke2, g.buildingPuke3, g.buildingPuke4 })
         {
             hidden.SetActive(false);
         }
