@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using SonicBloom.Koreo;
 using SonicBloom.Koreo.Demos;
@@ -170,12 +172,14 @@ public class Show
 
         // What the scripts only ever show starts hidden.
         GlobalInterface g = globalInterface;
-        foreach (GameObject hidden in new[] { g.introToilet1, g.introToilet2, g.introToilet3, g.introToilet4, g.introSplash,
+        List<GameObject> hidden = new List<GameObject> { g.introToilet1, g.introToilet2, g.introToilet3, g.introToilet4, g.introSplash,
             g.wonderwheel, g.trampHairBlond, g.bootsy, g.fartParticle, g.toiletLostTramp, g.toiletLostToilet, g.trampArseParticle,
-            g.millPukePart2, g.trampolinePuke, g.buildingPuke1, g.buildingPuke2, g.buildingPuke3, g.buildingPuke4 })
-        {
-            hidden.SetActive(false);
-        }
+            g.millPukePart2, g.trampolinePuke, g.buildingPuke1, g.buildingPuke2, g.buildingPuke3, g.buildingPuke4,
+            millPukePart2.tramp2, millPukePart2.tramp3, millPukePart2.tramp4, millPukePart2.particle1,
+            g.trampolinePuke.GetComponent<TrampolinePuke>().trampolineParticle };
+        hidden.AddRange(tetris.enemyPool.Select(enemy => enemy.GetComponent<Koopa>().fartParticle));
+        foreach (GameObject shown in hidden)
+            shown.SetActive(false);
     }
 
     /// <summary>A dance floor with its panels.</summary>
