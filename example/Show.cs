@@ -178,8 +178,8 @@ public class Show
             millPukePart2.tramp2, millPukePart2.tramp3, millPukePart2.tramp4, millPukePart2.particle1,
             g.trampolinePuke.GetComponent<TrampolinePuke>().trampolineParticle };
         hidden.AddRange(tetris.enemyPool.Select(enemy => enemy.GetComponent<Koopa>().fartParticle));
-        foreach (GameObject shown in hidden)
-            shown.SetActive(false);
+        foreach (GameObject art in hidden)
+            art.SetActive(false);
     }
 
     /// <summary>A dance floor with its panels.</summary>

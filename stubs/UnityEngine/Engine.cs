@@ -65,7 +65,7 @@ namespace UnityEngine
         /// <summary>Runs frames at frameRate for the seconds given or until the show quits; false once it has quit.</summary>
         public static bool Run(float seconds)
         {
-            for (int frame = 0; frame < System.Math.Round(seconds * (double)frameRate) && !Application.isQuitting; frame++)
+            for (int frame = 0; frame < Math.Round(seconds * (double)frameRate) && !Application.isQuitting; frame++)
                 Frame(1f / frameRate);
             return !Application.isQuitting;
         }
