@@ -52,7 +52,7 @@ namespace SonicBloom.Koreo
         /// <summary>Linear between the curve's values, which are spread evenly over the event.</summary>
         public float GetValueOfCurveAtTime(int sampleTime)
         {
-            float along = endSample > startSample ? Mathf.Min(1f, Math.Max(0f, (float)(sampleTime - startSample) / (endSample - startSample))) : 0f;
+            float along = endSample > startSample ? Mathf.Clamp01((float)(sampleTime - startSample) / (endSample - startSample)) : 0f;
             along *= values.Length - 1;
             int index = Math.Min((int)along, Math.Max(0, values.Length - 2));
             return values.Length == 1 ? values[0] : Mathf.Lerp(values[index], values[index + 1], along - index);

@@ -65,7 +65,8 @@ namespace UnityEngine
         /// <summary>Runs frames at frameRate for the seconds given or until the show quits; false once it has quit.</summary>
         public static bool Run(float seconds)
         {
-            for (int frame = 0; frame < Math.Round(seconds * (double)frameRate) && !Application.isQuitting; frame++)
+            double frames = Math.Round(seconds * (double)frameRate);
+            for (int frame = 0; frame < frames && !Application.isQuitting; frame++)
                 Frame(1f / frameRate);
             return !Application.isQuitting;
         }
