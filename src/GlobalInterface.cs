@@ -139,7 +139,9 @@ public class GlobalInterface : MonoBehaviour
   danceFloorMaterial.SetTexture("_MainTex", danceFloorColourTexture);
 
   // Resting heights are captured once here; every later drop clamps back to these values.
-  knifeForkYStart = scampiKnifeAndFork.transform.position.y;
+  // The knife and fork may be removed from the scene, as the cues below 40 allow.
+  if (scampiKnifeAndFork != null)
+   knifeForkYStart = scampiKnifeAndFork.transform.position.y;
 
   clintonYStart = clinton.transform.position.y;
 

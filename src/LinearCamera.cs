@@ -82,6 +82,12 @@ public class LinearCamera : MonoBehaviour
                 gameCamera.transform.position = newPos;
                 gameCamera.transform.rotation = newRot;
             }
+            else
+            {
+                // The last node is reached: the camera ends exactly on it.
+                gameCamera.transform.position = positions[currentIndex];
+                gameCamera.transform.rotation = orientations[currentIndex];
+            }
             time += Time.deltaTime;
             // Leftover time past the node is dropped rather than carried into the next segment.
             if (time / timePerNode >= 1)

@@ -180,7 +180,8 @@ public class Tetris : MonoBehaviour
         Vector3 destVector = waypoints[destPoint].transform.position - shootEmUpToilet.transform.position;
         destVector.Normalize();
 
-        if (destPoint < waypoints.Length - 1)
+        // Moves on toward the last waypoint too, and stops once it is there.
+        if (destPoint < waypoints.Length - 1 || Vector3.Distance(waypoints[destPoint].transform.position, shootEmUpToilet.transform.position) > Time.deltaTime * toiletMoveSpeed)
         {
             destVector = destVector * Time.deltaTime * toiletMoveSpeed;
             shootEmUpToilet.transform.position = shootEmUpToilet.transform.position + destVector;

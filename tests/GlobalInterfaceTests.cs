@@ -88,6 +88,8 @@ public class GlobalInterfaceTests
         g.bootsyFinale.transform.position = new Vector3(5, 0, 0);
         g.bootsyDone.transform.position = new Vector3(9, 0, 0);
         g.fallingAYOffset = 10;
+        // The knife and fork may be removed from the scene.
+        g.scampiKnifeAndFork = null;
         Scene.Run(0.4f);
         Assert.True(g.bootsy.activeSelf);
         Assert.Equal(5, g.bootsy.transform.position.x);

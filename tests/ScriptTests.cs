@@ -33,9 +33,9 @@ public class ScriptTests
             Scene.Near(places[i], tetris.blockList[i].transform.position);
             Scene.Near(Quaternion.Euler(0, 0, 90 * i) * new Vector3(0, 1, 0), tetris.blockList[i].transform.up);
         }
-        // The shoot-'em-up: the toilet flies to its third waypoint and shoots; four enemies follow three waypoints.
+        // The shoot-'em-up: the toilet flies to its last waypoint and shoots; four enemies follow three waypoints.
         Scene.Run(10);
-        Scene.Near(new Vector3(0, 0, 2), tetris.shootEmUpToilet.transform.position);
+        Scene.Near(new Vector3(0, 0, 3), tetris.shootEmUpToilet.transform.position);
         Assert.Equal("ToiletSpriteCombinedFlyPress", tetris.shootEmUpToilet.GetComponent<Animator>().state);
         Assert.Contains(tetris.bulletPool, bullet => bullet.activeSelf);
         Assert.All(tetris.enemyPool, enemy => Scene.Near(new Vector3(3, 0, 0), enemy.transform.position));
