@@ -321,7 +321,7 @@ public class MainControl : MonoBehaviour
                                 newSceneSettings.attachZ);
                             // Scale is reset so the parent's scale does not change the camera
                             // transform.
-                            transform.localScale = new Vector3(1, 1, 1);
+                            transform.localScale = Vector3.one;
                         }
 
                         settingsSet = true;

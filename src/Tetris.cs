@@ -350,13 +350,11 @@ public class Tetris : MonoBehaviour
                 currentEntryLerp = 1.0f;
             }
 
-            Quaternion emptyQuaternion = new Quaternion(0.0f, 0.0f, 0.0f, 1.0f);
-
             if (stage == 0)
             {
                 Vector3 dropState = Vector3.Lerp(startPosition, dropPositions[currentEntry], currentEntryLerp);
                 blockList[currentEntry].transform.position = dropState;
-                blockList[currentEntry].transform.rotation = emptyQuaternion;
+                blockList[currentEntry].transform.rotation = Quaternion.identity;
                 stage1Timer = 0.0f;
             }
             else if (stage == 1)
@@ -368,7 +366,7 @@ public class Tetris : MonoBehaviour
                 // Slerp clamps at 1. With that ratio at least 1, the end orientation is reached
                 // before stage 2, which stops setting rotation.
                 stage1Timer = stage1Timer + (Time.deltaTime * rotationSpeed * steps);
-                Quaternion emptyLerp = Quaternion.Slerp(emptyQuaternion, endOrientations[currentEntry], stage1Timer);
+                Quaternion emptyLerp = Quaternion.Slerp(Quaternion.identity, endOrientations[currentEntry], stage1Timer);
                 blockList[currentEntry].transform.rotation = emptyLerp;
 
             }

@@ -15,7 +15,7 @@ public class TrampToMill : MonoBehaviour
     private bool detached;
     public float flyTime = 4.0f;
     private Vector3 startPos = new Vector3(0.0f, 0.0f, 0.0f);
-    private Quaternion startRot = new Quaternion(0.0f, 0.0f, 0.0f, 1.0f);
+    private Quaternion startRot = Quaternion.identity;
     
     // Use this for initialization
     void Start()
