@@ -746,7 +746,7 @@ public class GlobalInterface : MonoBehaviour
    {
     if (specialRequest >= 1 && specialRequest <= 3)
     {
-     trampJumping.GetComponent<JumpingTramp>().animType = ((int)specialRequest);
+     trampJumping.GetComponent<JumpingTramp>().animType = (int)specialRequest;
     }
 
     if (specialRequest == 4 || specialRequest == 5)

@@ -29,8 +29,7 @@ public class Koopa : MonoBehaviour
         {
             // Green and blue fall to 0.2 at the start of a 0.4 second flash and come back to 1 at
             // the end, fading red to white.
-            Color white = new Color(1, 1-flashTime*2, 1-flashTime*2, 1);
-            mat.color = white;
+            mat.color = new Color(1, 1-flashTime*2, 1-flashTime*2, 1);
             flashTime -= Time.deltaTime;
             if (flashTime <= 0)
                 flashTime = 0;

@@ -192,7 +192,7 @@ public class MainControl : MonoBehaviour
                 }
                 else
                 {
-                    mainCamera.fieldOfView = (int)(defaultFov);
+                    mainCamera.fieldOfView = defaultFov;
                 }
                 
                 if (currentSceneSettings.saturateTime > 0 && currentTime < currentSceneSettings.saturateTime)
@@ -310,11 +310,9 @@ public class MainControl : MonoBehaviour
                         if (newSceneSettings.attachToGameObject && newSceneSettings.attachObject!=null)
                         {
                             transform.parent = newSceneSettings.attachObject.transform;
-                            Quaternion rot = new Quaternion();
-                            rot = Quaternion.Euler(newSceneSettings.attachRotX,
+                            transform.localRotation = Quaternion.Euler(newSceneSettings.attachRotX,
                                 newSceneSettings.attachRotY,
                                 newSceneSettings.attachRotZ);
-                            transform.localRotation = rot;
 
                             transform.localPosition = new Vector3(newSceneSettings.attachX,
                                 newSceneSettings.attachY,
@@ -386,9 +384,7 @@ public class MainControl : MonoBehaviour
     {
         lock (threadLocker)
         {
-            AudioClip clip = music.clip;
-            float currentFloat = (float)music.time;
-            float clipLength = music.clip.length;
+            float currentFloat = music.time;
 
             // A heartbeat is every 4 beats: at 240 bpm that is 60/240*4, so 1 second.
             float deltaTime = 60 / bpm * 4;

@@ -53,8 +53,7 @@ public class MillPukePart2 : MonoBehaviour
     {
         particle1.SetActive(true);
 
-        AudioClip clip = music.clip;
-        float currentFloat = (float)music.time;
+        float currentFloat = music.time;
 
         // One beat, not four: at 240 bpm this is 0.25 seconds.
         float deltaTime = 60 / mainControl.bpm;

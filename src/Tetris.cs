@@ -334,7 +334,7 @@ public class Tetris : MonoBehaviour
         {
             // Later blocks fall faster. Each stage lasts 1 / (defaultFallSpeed * steps) s: 0.5 s
             // for the first block at speed 1, and 1/32 s from entry 30 on.
-            float steps = (float) currentEntry + 2.0f;
+            float steps = currentEntry + 2.0f;
             if(steps >= 32.0f)
             {
                 steps = 32.0f;
