@@ -263,9 +263,9 @@ public class GlobalInterface : MonoBehaviour
     mainControl.globalContrast = 32;
     // Hue wobbles as the product of two sines of music time, one with twice the period of the
     // other, scaled to plus or minus 179.
-    float fwd = Mathf.Sin(mainControl.music.time * 0.5f / Mathf.PI);
-    float bck = Mathf.Sin(mainControl.music.time * 0.5f / (Mathf.PI * 2f));
-    float modifier = fwd * bck;
+    float sin1 = Mathf.Sin(mainControl.music.time * 0.5f / Mathf.PI);
+    float sin2 = Mathf.Sin(mainControl.music.time * 0.5f / (Mathf.PI * 2f));
+    float modifier = sin1 * sin2;
     modifier *= 179f;
     mainControl.defaultHue = (int)modifier;
    }

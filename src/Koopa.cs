@@ -24,19 +24,19 @@ public class Koopa : MonoBehaviour
     
     void Update()
     {
-        SpriteRenderer mat = GetComponent<SpriteRenderer>();
+        SpriteRenderer sprite = GetComponent<SpriteRenderer>();
         if (flashTime > 0)
         {
             // Green and blue fall to 0.2 at the start of a 0.4 second flash and come back to 1 at
             // the end, fading red to white.
-            mat.color = new Color(1, 1-flashTime*2, 1-flashTime*2, 1);
+            sprite.color = new Color(1, 1-flashTime*2, 1-flashTime*2, 1);
             flashTime -= Time.deltaTime;
             if (flashTime <= 0)
                 flashTime = 0;
         }
         else
         {
-            mat.color = Color.white;
+            sprite.color = Color.white;
         }
 
         if (gameWorld.transform.position.z <= -16.5f)

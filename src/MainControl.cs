@@ -57,7 +57,7 @@ public class MainControl : MonoBehaviour
         music = GetComponent<AudioSource>();
 
         mainCamera = GetComponent<Camera>();
-        Koreographer.Instance.RegisterForEvents("TrampKoreographyTrack", FireEventDebugLog);
+        Koreographer.Instance.RegisterForEvents("TrampKoreographyTrack", OnKoreographyEvent);
 
         // Keeps the screen on for the length of the song; the system setting is put back just
         // before quitting.
@@ -242,7 +242,7 @@ public class MainControl : MonoBehaviour
         }
     }
 
-    private void FireEventDebugLog(KoreographyEvent koreoEvent)
+    private void OnKoreographyEvent(KoreographyEvent koreoEvent)
     {
         lock (threadLocker)
         {
@@ -251,34 +251,34 @@ public class MainControl : MonoBehaviour
             if (koreoEvent.HasIntPayload())
             {
                 int value = koreoEvent.GetIntValue();
-                int newValue;
+                int newCamera;
                 if (value < 7000)
                 {
                     // Only the low 7 bits pick the camera, so 130 chooses entry 2; cameraOffset
                     // then shifts the index, and it must stay inside camList.
-                    newValue = koreoEvent.GetIntValue() & 127;
+                    newCamera = koreoEvent.GetIntValue() & 127;
                     if (debug)
-                        newValue = 0;
+                        newCamera = 0;
 
-                    newValue += cameraOffset;
+                    newCamera += cameraOffset;
 
-                    if (debug && ((currentCamera == newValue)))
+                    if (debug && ((currentCamera == newCamera)))
                         return;
 
                     CPC_CameraPath cameraPath = camList[currentCamera].GetComponent<CPC_CameraPath>();
-                    CPC_CameraPath newCameraPath = camList[newValue].GetComponent<CPC_CameraPath>();
+                    CPC_CameraPath newCameraPath = camList[newCamera].GetComponent<CPC_CameraPath>();
 
                     LinearCamera linearCamera = camList[currentCamera].GetComponent<LinearCamera>();
-                    LinearCamera newLinearCamera = camList[newValue].GetComponent<LinearCamera>();
+                    LinearCamera newLinearCamera = camList[newCamera].GetComponent<LinearCamera>();
 
-                    SceneSettings newSceneSettings = camList[newValue].GetComponent<SceneSettings>();
+                    SceneSettings newSceneSettings = camList[newCamera].GetComponent<SceneSettings>();
 
                     bool hasPath = cameraPath != null;
                     bool hasNewPath = newCameraPath != null;
                     bool hasLinearPath = linearCamera != null;
                     bool hasNewLinearPath = newLinearCamera != null;
 
-                    globalInterface.currentCameraType = newValue;
+                    globalInterface.currentCameraType = newCamera;
 
                     if (newSceneSettings != null)
                     {
@@ -298,7 +298,7 @@ public class MainControl : MonoBehaviour
                                 newLinearCamera.PlayPath(newSceneSettings.cameraPlayTime);
                         }
 
-                        currentCamera = newValue;
+                        currentCamera = newCamera;
 
                         // Detach from the old scene's attach object before attaching to the new
                         // one.
@@ -384,11 +384,11 @@ public class MainControl : MonoBehaviour
     {
         lock (threadLocker)
         {
-            float currentFloat = music.time;
+            float currentMusicTime = music.time;
 
             // A heartbeat is every 4 beats: at 240 bpm that is 60/240*4, so 1 second.
-            float deltaTime = 60 / bpm * 4;
-            float deltaTimeSide = deltaTime / 2;
+            float heartBeatPeriod = 60 / bpm * 4;
+            float halfHeartBeatPeriod = heartBeatPeriod / 2;
 
 
             // The show quits once the music stops or reaches the end of the clip.
@@ -398,9 +398,9 @@ public class MainControl : MonoBehaviour
                 Application.Quit();
             }
 
-            // A heartbeat fires on the frame where the music time crosses a multiple of deltaTime;
-            // a jump across several periods still counts as one.
-            if ((int)(lastMusicTime / deltaTime) < (int)(currentFloat / deltaTime))
+            // A heartbeat fires on the frame where the music time crosses a multiple of
+            // heartBeatPeriod; a jump across several periods still counts as one.
+            if ((int)(lastMusicTime / heartBeatPeriod) < (int)(currentMusicTime / heartBeatPeriod))
             {
                 if (currentSceneSettings != null)
                 {
@@ -430,7 +430,7 @@ public class MainControl : MonoBehaviour
             }
 
             // The second beat falls half a heartbeat after each heartbeat.
-            if ((int)((lastMusicTime + deltaTimeSide) / deltaTime) < (int)((currentFloat + deltaTimeSide) / deltaTime))
+            if ((int)((lastMusicTime + halfHeartBeatPeriod) / heartBeatPeriod) < (int)((currentMusicTime + halfHeartBeatPeriod) / heartBeatPeriod))
             {
                 globalInterface.heartBeat2ndReceived = true;
             }
@@ -439,7 +439,7 @@ public class MainControl : MonoBehaviour
                 globalInterface.heartBeat2ndReceived = false;
             }
 
-            lastMusicTime = currentFloat;
+            lastMusicTime = currentMusicTime;
         }
     }
 

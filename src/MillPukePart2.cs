@@ -53,10 +53,10 @@ public class MillPukePart2 : MonoBehaviour
     {
         particle1.SetActive(true);
 
-        float currentFloat = music.time;
+        float currentMusicTime = music.time;
 
         // One beat, not four: at 240 bpm this is 0.25 seconds.
-        float deltaTime = 60 / mainControl.bpm;
+        float beatPeriod = 60 / mainControl.bpm;
 
         bool isBeat = false;
 
@@ -66,7 +66,7 @@ public class MillPukePart2 : MonoBehaviour
             Application.Quit();
         }
         
-        if ((int)(lastMusicTime / deltaTime) < (int)(currentFloat / deltaTime))
+        if ((int)(lastMusicTime / beatPeriod) < (int)(currentMusicTime / beatPeriod))
         {
             isBeat = true;
         }
@@ -79,11 +79,11 @@ public class MillPukePart2 : MonoBehaviour
         if (isBeat && numBeats >= startDance)
         {
             // Beat startDance uses the first pattern entry.
-            int num = numBeats - startDance;
-            num %= dancePattern.Length;
+            int patternStep = numBeats - startDance;
+            patternStep %= dancePattern.Length;
 
             millObject.GetComponent<BladeRotate>().speed = 2f;
-            millObject.GetComponent<BladeRotate>().sign = dancePattern[num];
+            millObject.GetComponent<BladeRotate>().sign = dancePattern[patternStep];
 
             // The product of two sines with different periods, moved into 0 to 1, sets particle
             // speeds between 5 and 25 that change from beat to beat.
@@ -99,7 +99,7 @@ public class MillPukePart2 : MonoBehaviour
             particle4.GetComponent<ParticleSystem>().startSpeed = 5 + sinFinal*20f;
         }
         
-        lastMusicTime = currentFloat;
+        lastMusicTime = currentMusicTime;
 
         // These checks use ==, so each tramp is turned on while the count sits at its value and
         // stays on after that.

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Once triggered, moves the object toward the target over about 1/timeUntilAnim seconds and then
+/// Once triggered, moves the object toward the target over about 1/timeUntilTarget seconds and then
 /// keeps it wobbling around the target.
 /// </summary>
 public class ObjectToTarget : MonoBehaviour
@@ -14,8 +14,8 @@ public class ObjectToTarget : MonoBehaviour
     public bool active;
 
     private float time;
-    private float xoffset;
-    private float yoffset;
+    private float xWobbleRate;
+    private float yWobbleRate;
 
     private Vector3 originalPosition;
     private Quaternion originalRotation;
@@ -24,8 +24,8 @@ public class ObjectToTarget : MonoBehaviour
     {
         originalPosition = transform.position;
         originalRotation = transform.rotation;
-        xoffset = UnityEngine.Random.Range(1f, 2f);
-        yoffset = UnityEngine.Random.Range(1f, 2f);
+        xWobbleRate = UnityEngine.Random.Range(1f, 2f);
+        yWobbleRate = UnityEngine.Random.Range(1f, 2f);
     }
 
     void Update()
@@ -39,9 +39,9 @@ public class ObjectToTarget : MonoBehaviour
 
             // The wobble uses time minus 1 and random rates between 1 and 2, so it is not zero at
             // the start or on arrival.
-            transform.position = new Vector3(newPos.x + moveOnSpotRange*Mathf.Sin((time-1)*xoffset), newPos.y + moveOnSpotRange*Mathf.Sin((time - 1)*yoffset), newPos.z);
-            Quaternion newRot2 = Quaternion.AngleAxis(Mathf.Sin((time - 1) * xoffset*2)*2, transform.forward);
-            transform.rotation = newRot2 * newRot;
+            transform.position = new Vector3(newPos.x + moveOnSpotRange*Mathf.Sin((time-1)*xWobbleRate), newPos.y + moveOnSpotRange*Mathf.Sin((time - 1)*yWobbleRate), newPos.z);
+            Quaternion wobbleRot = Quaternion.AngleAxis(Mathf.Sin((time - 1) * xWobbleRate*2)*2, transform.forward);
+            transform.rotation = wobbleRot * newRot;
 
             // timeUntilTarget multiplies the speed, so a value of 2 reaches the target in half a
             // second.

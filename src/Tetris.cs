@@ -58,7 +58,7 @@ public class Tetris : MonoBehaviour
     public float enemyMoveSpeed = 1.0f;
 
     private int[] enemyDestPoints;
-    private int enemiesSpawened;
+    private int enemiesSpawned;
 
     public float shootInterval = 0.15f;
     public float shootSuccessPercentage = 70.0f;
@@ -125,12 +125,12 @@ public class Tetris : MonoBehaviour
 
         danceFloorObjects = new GameObject[danceFloorCount];
 
-        int i2 = 0;
+        int danceFloorIndex = 0;
         foreach (Transform child in childList)
         {
             if (child.gameObject.name == "Dance_Floor_Panel_Turquoise")
             {
-                danceFloorObjects[i2++] = child.gameObject;
+                danceFloorObjects[danceFloorIndex++] = child.gameObject;
             }
         }
 
@@ -240,14 +240,14 @@ public class Tetris : MonoBehaviour
         enemyInterval += Time.deltaTime;
         if(enemyInterval >= 0.75f)
         {
-            if (enemiesSpawened != enemyPool.Length)
+            if (enemiesSpawned != enemyPool.Length)
             {
-                enemiesSpawened++;
+                enemiesSpawned++;
             }
             enemyInterval = 0.0f;
         }
 
-        for (int i = 0; i < enemiesSpawened; i++)
+        for (int i = 0; i < enemiesSpawned; i++)
         {
             // All enemies share one path and keep heading for its last point.
             Vector3 enemyDestVector = enemywaypoints[enemyDestPoints[i]].transform.position - enemyPool[i].transform.position;
